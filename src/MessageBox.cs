@@ -25,7 +25,7 @@ public class MessageBox : MonoBehaviour
 	System.Action<string> OnOkInput;
 	System.Action OnCancel;
 
-	public static void Show(MessageBoxType type, string message, MessageBoxButtons buttons, System.Action onOK, System.Action onCancel)
+	public static void Show(MessageBoxType type, string message, MessageBoxButtons buttons, System.Action onOK = null, System.Action onCancel = null)
 	{
 		// Each call creates a new dialog, so two calls show two stacked dialogs.
 		var go = (GameObject)Instantiate(Resources.Load<GameObject>("MessageBox"));
