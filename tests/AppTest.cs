@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -25,6 +26,7 @@ public abstract class AppTest : IDisposable
         PlayerPrefs.DeleteAll();
         typeof(UDPConnection).GetField("m_endPoint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Peer.Client.ReceiveTimeout = 3000;
+        _ = Prefabs.MenuPref;
     }
 
     public void Dispose()
@@ -86,9 +88,32 @@ public abstract class AppTest : IDisposable
         Frames();
     }
 
+    /// <summary>
+    /// A menu showing one game a setup ("" for none), named "Игра N" with scene "SN" and arg "aN".
+    /// </summary>
+    protected GameObject OpenMenu(params string[] setups)
+    {
+        Connect();
+        var menu = UnityEngine.Object.Instantiate(Prefabs.MenuPref);
+        Frames();
+        Assert.Equal("#getgames", Next());
+        Assert.Equal("#getgames", Next());
+        Reply("#games|<Root><Title><Ru>Игры</Ru></Title><Games>" + string.Concat(setups.Select((setup, i) =>
+            $"<Game><Name><Ru>Игра {i}</Ru></Name><Scene arg=\"a{i}\">S{i}</Scene>{setup}</Game>")) + "</Games></Root>");
+        Assert.Equal("#getsound", Next());
+        Frames();
+        return menu;
+    }
+
+    protected static void Tap(GameObject menu, int index)
+    {
+        Click(menu.transform.Find("Grid").GetChild(index).gameObject, "Button");
+        Frames();
+    }
+
     protected static T Get<T>(GameObject root, string path) => root.transform.Find(path).GetComponent<T>();
 
     protected static void Click(GameObject root, string path) => Get<Button>(root, path).onClick.Invoke();
 
-    protected static GameObject Root(string name) => Array.Find(SceneManager.GetActiveScene().GetRootGameObjects(), r => r.name == name);
+    protected static GameObject Root(string name) => Array.FindLast(SceneManager.GetActiveScene().GetRootGameObjects(), r => r.name == name);
 }
