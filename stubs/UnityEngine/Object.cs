@@ -189,11 +189,7 @@ namespace UnityEngine
     {
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awake;
         internal bool started;
