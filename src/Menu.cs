@@ -40,6 +40,7 @@ public class Menu : MonoBehaviour
 
 	void OnDestroy()
 	{
+		UDPConnection.Instance.OnDataRecieved.RemoveListener(OnGetGames);
 	}
 
 	/// <summary>
@@ -102,12 +103,14 @@ public class Menu : MonoBehaviour
 
 	public void LoadNextMenuGames()
 	{
+		if (menuList.Count == 0) return;
 		// Wraps around both ways, for example from the last of 3 pages back to page 0.
 		startIndexMenu = (int)Mathf.Repeat(startIndexMenu + 1, menuList.Count);
 	}
 
 	public void LoadPrevMenuGames()
 	{
+		if (menuList.Count == 0) return;
 		startIndexMenu = (int)Mathf.Repeat(startIndexMenu - 1, menuList.Count);
 	}
 

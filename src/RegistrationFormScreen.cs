@@ -45,9 +45,9 @@ public class RegistrationFormScreen : MonoBehaviour
 
 	public void GetActivationInfo()
 	{
+		t = 0;
 		if (PlayerPrefs.HasKey("ip"))
 		{
-			t = 0;
 			UDPConnection.Send(PlayerPrefs.GetString("ip"), "#getactivation");
 		}
 		else

@@ -42,8 +42,8 @@ public class UDPConnection : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the first persistent instance survives scene loads. Instance is still set to the given
-    /// connection at the end, so the last one initialized wins.
+    /// Only the first persistent instance survives scene loads. A later connection becomes Instance
+    /// only while no persistent one holds it.
     /// </summary>
     private static void Init(UDPConnection connection)
     {
@@ -67,22 +67,27 @@ public class UDPConnection : MonoBehaviour
 
         isRunning = true;
         //начало приема UDP-пакетов
-        if (tRec != null) tRec.Abort();
-        // Any earlier receiver thread is stopped before the new one binds the port.
+        // Any earlier receiver's socket is closed and its thread ended before the new one binds the
+        // port.
+        if (tRec != null)
+        {
+            if (receivingUdpClient != null) receivingUdpClient.Close();
+            tRec.Abort();
+            tRec.Join();
+        }
         tRec = new Thread(Receiver);
         tRec.Start();
 
-        Instance = connection;
+        if (Instance == null || !Instance.IsDontDestroyOnLoad) Instance = connection;
     }
 
     void Update()
     {
-        // Raised here on the main thread so listeners can touch the UI. The field is cleared after
-        // delivery.
+        // Raised here on the main thread so listeners can touch the UI. The field is cleared before
+        // delivery, so a datagram arriving meanwhile is kept for the next frame.
         if (!string.IsNullOrEmpty(dataReciever))
         {
-            OnDataRecieved.Invoke(dataReciever);
-            dataReciever = "";
+            OnDataRecieved.Invoke(Interlocked.Exchange(ref dataReciever, ""));
         }
     }
 
@@ -184,11 +189,11 @@ public class UDPConnection : MonoBehaviour
     /// </summary>
     public static void Send(string ip, string datagram)
     {
+        //локальный конечный адрес точки при отправке 
+        IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(ip), remotePort);
         UdpClient sender = new UdpClient();
         sender.Client.SendBufferSize = 1048576;
         sender.Client.SendTimeout = 2000;
-        //локальный конечный адрес точки при отправке 
-        IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(ip), remotePort);
 
         try
         {

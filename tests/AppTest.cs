@@ -25,6 +25,7 @@ public abstract class AppTest : IDisposable
     {
         PlayerPrefs.DeleteAll();
         typeof(UDPConnection).GetField("m_endPoint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(UDPConnection).GetProperty("Instance").SetValue(null, null);
         Peer.Client.ReceiveTimeout = 3000;
         _ = Prefabs.MenuPref;
     }

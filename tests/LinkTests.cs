@@ -17,6 +17,24 @@ public class LinkTests : AppTest
     }
 
     [Fact]
+    public void KeptConnectionReceivesBesideAndAfterASceneOne()
+    {
+        PlayerPrefs.SetString("ip", Ip);
+        var kept = new GameObject("Kept");
+        kept.SetActive(false);
+        kept.AddComponent<UDPConnection>().IsDontDestroyOnLoad = true;
+        kept.SetActive(true);
+        for (var i = 0; i < 5; i++)
+        {
+            var scene = new GameObject("UDPConnection");
+            scene.AddComponent<UDPConnection>();
+            Reply("#in");
+            UnityEngine.Object.DestroyImmediate(scene);
+            Reply("#after");
+        }
+    }
+
+    [Fact]
     public void SendWithoutAddressSendsNothing()
     {
         UDPConnection.Send("#getsound");

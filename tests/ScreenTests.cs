@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -102,6 +103,15 @@ public class ScreenTests : AppTest
     }
 
     [Fact]
+    public void AddressPromptReturnsOncePerWait()
+    {
+        new GameObject("UDPConnection").AddComponent<UDPConnection>();
+        UnityEngine.Object.Instantiate(Prefabs.RegistrationScreenPref);
+        Frames(20, 5);
+        Assert.Equal(2, SceneManager.GetActiveScene().GetRootGameObjects().Count(root => root.name == "MessageBox(Clone)"));
+    }
+
+    [Fact]
     public void RegistrationSendsThePastedKey()
     {
         Connect();
@@ -137,6 +147,26 @@ public class ScreenTests : AppTest
         Reply("#games|<Root><Title><Ru>Игры</Ru></Title><Games/></Root>");
         Assert.Equal("#getsound", Next());
         Assert.Equal("#getgames", Next());
+
+        UnityEngine.Object.Destroy(menu);
+        Frames();
+        Reply("#games|<Root><Title><Ru>Игры</Ru></Title><Games/></Root>");
+        NothingSent();
+    }
+
+    [Fact]
+    public void PageTurnedBeforeTheListArrivesShowsTheFirstPage()
+    {
+        Connect();
+        var menu = UnityEngine.Object.Instantiate(Prefabs.MenuPref);
+        Frames();
+        Assert.Equal("#getgames", Next());
+        Assert.Equal("#getgames", Next());
+        Click(menu, "NextButton");
+        Frames();
+        Reply("#games|<Root><Title><Ru>Игры</Ru></Title><Games><Game><Name><Ru>Игра</Ru></Name></Game></Games></Root>");
+        Assert.Equal("#getsound", Next());
+        Assert.Equal(new[] { "Игра" }, Page(menu));
     }
 
     [Fact]
