@@ -28,48 +28,48 @@ public class MessageBox : MonoBehaviour
 	public static void Show(MessageBoxType type, string message, MessageBoxButtons buttons, System.Action onOK = null, System.Action onCancel = null)
 	{
 		// Each call creates a new dialog, so two calls show two stacked dialogs.
-		var go = (GameObject)Instantiate(Resources.Load<GameObject>("MessageBox"));
-		MessageBox f = go.GetComponent<MessageBox>();
-		Image img1 = go.transform.Find("MessageBoxError/Form/ErrorIcon").GetComponent<Image>();
-		Image img2 = go.transform.Find("MessageBoxError/Form/WarningIcon").GetComponent<Image>();
-		Text text1 = go.transform.Find("MessageBoxError/Form/Text").GetComponent<Text>();
+		var go = Instantiate(Resources.Load<GameObject>("MessageBox"));
+		MessageBox messageBox = go.GetComponent<MessageBox>();
+		Image errorIcon = go.transform.Find("MessageBoxError/Form/ErrorIcon").GetComponent<Image>();
+		Image warningIcon = go.transform.Find("MessageBoxError/Form/WarningIcon").GetComponent<Image>();
+		Text titleText = go.transform.Find("MessageBoxError/Form/Text").GetComponent<Text>();
 		Text textMessage = go.transform.Find("MessageBoxError/Form/MessageText").GetComponent<Text>();
-		Text txt1 = go.transform.Find("MessageBoxError/Form/RepeatButton/Text").GetComponent<Text>();
-		Text txt2 = go.transform.Find("MessageBoxError/Form/ExitButton/Text").GetComponent<Text>();
+		Text okButtonText = go.transform.Find("MessageBoxError/Form/RepeatButton/Text").GetComponent<Text>();
+		Text cancelButtonText = go.transform.Find("MessageBoxError/Form/ExitButton/Text").GetComponent<Text>();
 		// Установка вида MessageBox и текста
 		switch (type) {
 			case MessageBoxType.Error:
-				text1.text = "Error";
-				img2.gameObject.SetActive(false);
+				titleText.text = "Error";
+				warningIcon.gameObject.SetActive(false);
 				break;
 			case MessageBoxType.Warning:
-				text1.text = "Warning";
-				img1.gameObject.SetActive(false);
+				titleText.text = "Warning";
+				errorIcon.gameObject.SetActive(false);
 				break;
 			case MessageBoxType.Info:
-				text1.text = "Info";
-				img1.gameObject.SetActive(false);
-				img2.gameObject.SetActive(false);
+				titleText.text = "Info";
+				errorIcon.gameObject.SetActive(false);
+				warningIcon.gameObject.SetActive(false);
 				break;
 		}
 		textMessage.text = message;
 		// Установка кнопок и их текста
 		switch (buttons) {
 			case MessageBoxButtons.OkCancel:
-				txt1.text = "OK";
-				txt2.text = "Cancel";
+				okButtonText.text = "OK";
+				cancelButtonText.text = "Cancel";
 				break;
 			case MessageBoxButtons.YesNo:
-				txt1.text = "Yes";
-				txt2.text = "No";
+				okButtonText.text = "Yes";
+				cancelButtonText.text = "No";
 				break;
 			case MessageBoxButtons.RetryCancel:
-				txt1.text = "Retry";
-				txt2.text = "Cancel";
+				okButtonText.text = "Retry";
+				cancelButtonText.text = "Cancel";
 				break;
 		}
-		f.OnOk = onOK;
-		f.OnCancel = onCancel;
+		messageBox.OnOk = onOK;
+		messageBox.OnCancel = onCancel;
 		// The plain form and the input form share one prefab; only the form used here is turned
 		// on.
 		go.transform.Find("MessageBoxError/Form").gameObject.SetActive(true);
@@ -77,40 +77,40 @@ public class MessageBox : MonoBehaviour
 
 	public static void ShowInput(string title, string message, string inputValue, MessageBoxButtons buttons, System.Action<string> onOK, System.Action onCancel)
 	{
-		var go = (GameObject)Instantiate(Resources.Load<GameObject>("MessageBox"));
-		MessageBox f = go.GetComponent<MessageBox>();
-		Image img1 = go.transform.Find("MessageBoxError/InputForm/ErrorIcon").GetComponent<Image>();
-		Image img2 = go.transform.Find("MessageBoxError/InputForm/WarningIcon").GetComponent<Image>();
-		Text text1 = go.transform.Find("MessageBoxError/InputForm/Text").GetComponent<Text>();
+		var go = Instantiate(Resources.Load<GameObject>("MessageBox"));
+		MessageBox messageBox = go.GetComponent<MessageBox>();
+		Image errorIcon = go.transform.Find("MessageBoxError/InputForm/ErrorIcon").GetComponent<Image>();
+		Image warningIcon = go.transform.Find("MessageBoxError/InputForm/WarningIcon").GetComponent<Image>();
+		Text titleText = go.transform.Find("MessageBoxError/InputForm/Text").GetComponent<Text>();
 		Text textMessage = go.transform.Find("MessageBoxError/InputForm/MessageText").GetComponent<Text>();
-		Text txt1 = go.transform.Find("MessageBoxError/InputForm/RepeatButton/Text").GetComponent<Text>();
-		Text txt2 = go.transform.Find("MessageBoxError/InputForm/ExitButton/Text").GetComponent<Text>();
+		Text okButtonText = go.transform.Find("MessageBoxError/InputForm/RepeatButton/Text").GetComponent<Text>();
+		Text cancelButtonText = go.transform.Find("MessageBoxError/InputForm/ExitButton/Text").GetComponent<Text>();
 		// Установка вида MessageBox и текста
-		text1.text = title;
+		titleText.text = title;
 		var input = go.transform.Find("MessageBoxError/InputForm/InputField").GetComponent<InputField>();
 		input.text = inputValue;
 		// Скрываем иконки
-		img1.gameObject.SetActive(false);
-		img2.gameObject.SetActive(false);
+		errorIcon.gameObject.SetActive(false);
+		warningIcon.gameObject.SetActive(false);
 
 		textMessage.text = message;
 		// Установка кнопок и их текста
 		switch (buttons) {
 			case MessageBoxButtons.OkCancel:
-				txt1.text = "OK";
-				txt2.text = "Cancel";
+				okButtonText.text = "OK";
+				cancelButtonText.text = "Cancel";
 				break;
 			case MessageBoxButtons.YesNo:
-				txt1.text = "Yes";
-				txt2.text = "No";
+				okButtonText.text = "Yes";
+				cancelButtonText.text = "No";
 				break;
 			case MessageBoxButtons.RetryCancel:
-				txt1.text = "Retry";
-				txt2.text = "Cancel";
+				okButtonText.text = "Retry";
+				cancelButtonText.text = "Cancel";
 				break;
 		}
-		f.OnOkInput = onOK;
-		f.OnCancel = onCancel;
+		messageBox.OnOkInput = onOK;
+		messageBox.OnCancel = onCancel;
 		go.transform.Find("MessageBoxError/InputForm").gameObject.SetActive(true);
 	}
 
