@@ -35,11 +35,11 @@ public class MenuButton : MonoBehaviour
 
 			// A setup panel is opened only for games whose node has a non-empty Setup element.
 			if (game_node["Setup"] != null && !string.IsNullOrEmpty(game_node["Setup"].InnerText)) {
-				var go = Resources.Load<UniversalGameSetup>("UniversalGameSetup");
+				var setupPrefab = Resources.Load<UniversalGameSetup>("UniversalGameSetup");
 				if (game_node["Setup"].Count == 0)
 					currentSetupPanel = Instantiate(Resources.Load<GameObject>(game_node["Setup"].InnerText), transform.parent.parent);
-				else if (go != null) {
-					var comp = Instantiate<UniversalGameSetup>(go, transform.parent.parent);
+				else if (setupPrefab != null) {
+					var comp = Instantiate<UniversalGameSetup>(setupPrefab, transform.parent.parent);
 					comp.SetNode(game_node);
 					currentSetupPanel = comp.gameObject;
 				}

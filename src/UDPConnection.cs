@@ -26,7 +26,7 @@ public class UDPConnection : MonoBehaviour
     /// Written by the receiver thread and read in Update. It holds only the latest datagram, so
     /// several arriving within one frame leave just the last.
     /// </summary>
-    private static string dataReciever = "";
+    private static string receivedData = "";
 
     [System.Serializable]
     public class DataRecieverEvent : UnityEvent<string> { }
@@ -85,9 +85,9 @@ public class UDPConnection : MonoBehaviour
     {
         // Raised here on the main thread so listeners can touch the UI. The field is cleared before
         // delivery, so a datagram arriving meanwhile is kept for the next frame.
-        if (!string.IsNullOrEmpty(dataReciever))
+        if (!string.IsNullOrEmpty(receivedData))
         {
-            OnDataRecieved.Invoke(Interlocked.Exchange(ref dataReciever, ""));
+            OnDataRecieved.Invoke(Interlocked.Exchange(ref receivedData, ""));
         }
     }
 
@@ -293,7 +293,7 @@ public class UDPConnection : MonoBehaviour
                 //конвертируем байты в строку
                 string returnData = Encoding.UTF8.GetString(receiveBytes);
                 //возвращаемся в основной поток
-                dataReciever = returnData;
+                receivedData = returnData;
             }
         }
         catch (Exception ex)

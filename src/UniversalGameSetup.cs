@@ -21,8 +21,8 @@ public class UniversalGameSetup : MonoBehaviour
         // Elements with no match are skipped. Setup runs before the new object's Start.
         foreach (var item in game_node["Setup"])
         {
-            var tg = System.Array.Find(ui_prefabs, pref => pref.name.Equals(item.Name, StringComparison.InvariantCultureIgnoreCase));
-            if (tg != null) Instantiate(tg, formParent).Setup(item);
+            var prefab = System.Array.Find(ui_prefabs, pref => pref.name.Equals(item.Name, StringComparison.InvariantCultureIgnoreCase));
+            if (prefab != null) Instantiate(prefab, formParent).Setup(item);
         }
     }
 
